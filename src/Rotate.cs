@@ -1,0 +1,41 @@
+using UnityEngine;
+public class Rotate : MonoBehaviour
+{
+	private enum axis
+	{
+		X,
+		Y,
+		Z
+	}
+
+	[SerializeField]
+	private float speed;
+	[SerializeField]
+	private axis localAxis;
+	private Quaternion rotation;
+	/// <summary>
+	/// Sin and cos of num form a half-angle quaternion, so each frame turns by twice speed in
+	/// degrees. Speed 5 gives 10° per frame, not per second.
+	/// </summary>
+	private void Awake()
+	{
+		float num = speed * 0.0174532924f;
+		switch (localAxis)
+		{
+		case axis.X:
+			rotation = new Quaternion(Mathf.Sin(num), 0f, 0f, Mathf.Cos(num));
+			break;
+		case axis.Y:
+			rotation = new Quaternion(0f, Mathf.Sin(num), 0f, Mathf.Cos(num));
+			break;
+		case axis.Z:
+			rotation = new Quaternion(0f, 0f, Mathf.Sin(num), Mathf.Cos(num));
+			break;
+		}
+	}
+
+	private void Update()
+	{
+		base.transform.localRotation *= rotation;
+	}
+}

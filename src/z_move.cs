@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class z_move : MonoBehaviour {
+    public float SpeedZ;
+
+    private void Update() {
+        // Moves along local -z at SpeedZ units per second.
+        base.gameObject.transform.Translate(0f, 0f, (0f - SpeedZ) * Time.deltaTime);
+    }
+}
