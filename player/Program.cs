@@ -4,7 +4,7 @@ using System;
 using UnityEngine;
 
 static class Program {
-	static void Main() {
+	internal static void Main() {
 		GameObject clock = new GameObject("Clock");
 		clock.AddComponent<AudioSource>();
 		clock.AddComponent<RealTime>();
