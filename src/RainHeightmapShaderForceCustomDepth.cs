@@ -67,13 +67,13 @@ public class RainHeightmapShaderForceCustomDepth : MonoBehaviour
 	void OnDisable()
 	{
 		foreach(GameObject s in splashes)
-			if(s!= null) s.SetActive(true);
+			if(s!= null) s.SetActive(false);
 	}
 	
 	void OnEnable()
 	{
 		foreach(GameObject s in splashes)
-			if(s!= null) s.SetActive(false);
+			if(s!= null) s.SetActive(true);
 	}
 	
 	void OnDestroy()
