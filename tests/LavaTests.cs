@@ -9,7 +9,9 @@ public class LavaTests : Scene {
 		Spiral first = a.AddComponent<Spiral>(), second = b.AddComponent<Spiral>();
 		GameObject go = Make("Visualizer");
 		MeshFilter filter = go.AddComponent<MeshFilter>();
-		Add<Visualizer>(go, "states", new LavaParticleBase[] { first, second }, "stateBlender", 0.5f, "FOLLOWERS", 2, "gradient", new Gradient());
+		Gradient gradient = new Gradient();
+		gradient.SetKeys(new[] { new GradientColorKey(new Color(1, 0, 0), 0), new GradientColorKey(new Color(0, 0, 1), 1) }, new[] { new GradientAlphaKey(1, 0) });
+		Add<Visualizer>(go, "states", new LavaParticleBase[] { first, second }, "stateBlender", 0.5f, "FOLLOWERS", 2, "gradient", gradient);
 		Wake(go);
 		Run(1);
 		Near(new Vector3(5, 0, 1), filter.sharedMesh.vertices[0]);
@@ -22,6 +24,7 @@ public class LavaTests : Scene {
 		float follower = filter.sharedMesh.vertices[8].x;
 		Assert.InRange(follower, 5.1f, 9.9f);
 		Assert.Equal(42 * 2 * 8, filter.sharedMesh.vertexCount);
+		Assert.Equal(new Color(0, 0, 1), filter.sharedMesh.colors[8]);
 	}
 
 	static GameObject Tentacle<T>(int segments, params object[] fields) where T : LavaTentacle {
