@@ -41,7 +41,6 @@ namespace UnityEngine {
 			Attach(transform);
 			Host.objects.Add(this);
 		}
-		public GameObject() : this("New Game Object") { }
 
 		internal void Attach(Component c) { c.gameObject = this; components.Add(c); }
 

@@ -121,12 +121,9 @@ namespace UnityEngine {
 	}
 
 	public class Texture2D : Texture {
-		internal int width, height;
 		internal Color[] pixels;
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGB24, true, false) { }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap, bool linear) {
-			this.width = width;
-			this.height = height;
 			pixels = new Color[width * height];
 		}
 		public void SetPixels(Color[] colors) {
