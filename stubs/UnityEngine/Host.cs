@@ -32,15 +32,17 @@ namespace UnityEngine {
 				AudioSource a = c as AudioSource;
 				if (a != null && a.isPlaying) a.time += deltaTime;
 			}
-			foreach (string message in new[] { "Start", "FixedUpdate", "Update" }) {
+			foreach (Component c in all) {
+				MonoBehaviour b = c as MonoBehaviour;
+				if (b != null && !b.started && Running(b)) {
+					b.started = true;
+					Call(b, "Start");
+				}
+			}
+			foreach (string message in new[] { "FixedUpdate", "Update" }) {
 				foreach (Component c in all) {
 					MonoBehaviour b = c as MonoBehaviour;
-					if (b == null || !Running(b)) continue;
-					if (message == "Start") {
-						if (!b.started) { b.started = true; Call(b, message); }
-					} else {
-						Call(b, message);
-					}
+					if (b != null && Running(b)) Call(b, message);
 				}
 			}
 			foreach (Component c in all) {
