@@ -7,15 +7,7 @@ using Xunit;
 public class ClockTests : Scene {
 	[Fact]
 	public void PlayerPlaysItsSceneToTheEnd() {
-		StringWriter output = new StringWriter();
-		TextWriter console = Console.Out;
-		Console.SetOut(output);
-		try {
-			Program.Main();
-		} finally {
-			Console.SetOut(console);
-		}
-		string[] lines = output.ToString().Trim().Split('\n');
+		string[] lines = Output(Program.Main).Trim().Split('\n');
 		Assert.Equal("measure 32.01: Copies on, 392 vertices", lines[1]);
 		Assert.Equal("measure 96.01: Cone on, 49 vertices", lines[2]);
 		Assert.StartsWith("measure 162.0", lines.Last());
@@ -86,20 +78,24 @@ public class ClockTests : Scene {
 		GameObject[] children = { Make("A", scene.transform), Make("B", scene.transform) };
 		SceneScheduler s = Scheduler(0, new[] { scene }, Trigger(0.01f, 0, true, false), Trigger(0.01f, 7, true, false));
 		Host.Set(s, "acceptedAmountPerFrame", 1);
-		StringWriter output = new StringWriter();
-		TextWriter console = Console.Out;
-		Console.SetOut(output);
-		try {
-			Run(1);
-		} finally {
-			Console.SetOut(console);
-		}
-		Assert.Contains("WARNING", output.ToString());
+		Assert.Contains("WARNING", Output(() => Run(1)));
 		Assert.Equal(1, children.Count(c => c.activeSelf) + (scene.activeSelf ? 1 : 0));
 		Run(1);
 		Assert.Equal(2, children.Count(c => c.activeSelf) + (scene.activeSelf ? 1 : 0));
 		Run(1);
 		Assert.True(children[0].activeInHierarchy && children[1].activeInHierarchy);
+	}
+
+	static string Output(Action run) {
+		StringWriter output = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(output);
+		try {
+			run();
+		} finally {
+			Console.SetOut(console);
+		}
+		return output.ToString();
 	}
 
 	static object Trigger(float time, int sceneId, bool enable, bool inMeasures) {
