@@ -113,10 +113,11 @@ namespace UnityEngine {
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) {
 			hitInfo = new RaycastHit();
 			bool found = false;
+			Ray ray = new Ray(origin, direction);
 			foreach (GameObject go in Host.objects) {
 				Collider c = go.GetComponent<Collider>();
 				RaycastHit hit;
-				if (c == null || !go.activeInHierarchy || !c.Raycast(new Ray(origin, direction), out hit, maxDistance)) continue;
+				if (c == null || !go.activeInHierarchy || !c.Raycast(ray, out hit, maxDistance)) continue;
 				if (!found || hit.distance < hitInfo.distance) hitInfo = hit;
 				found = true;
 			}
