@@ -109,8 +109,8 @@ public class SceneScheduler : MonoBehaviour {
 			// The sort key is the path's character count. A child's path is its parent's path plus
 			// its own name and a slash, so it is always longer.
 			int comparisonCount = GetGameObjectPath(tmp[i]).Length;
-			for(int j = 0; j < i; j++){		//insert object
-				int insCount = GetGameObjectPath(tmp[j]).Length;
+			for(int j = 0; j < tmp2.Count; j++){		//insert object
+				int insCount = GetGameObjectPath(tmp2[j]).Length;
 				if(insCount > comparisonCount){
 					tmp2.Insert(j,tmp[i]);
 					isInserted = true;

@@ -86,6 +86,18 @@ public class ClockTests : Scene {
 		Assert.True(children[0].activeInHierarchy && children[1].activeInHierarchy);
 	}
 
+	[Fact]
+	public void SchedulerExpandsAnObjectListedWithItsChildrenOnceInPathLengthOrder() {
+		Clock();
+		GameObject parent = Make("P");
+		GameObject[] listed = { parent, Make("c1", parent.transform), Make("c2", parent.transform), Make("LongNamedRoot"), Make("Middle") };
+		SceneScheduler s = Scheduler(0, listed, Trigger(0.01f, 0, true, false));
+		GameObject[] expanded = (GameObject[])Get(((Array)Get(s, "scene_lists")).GetValue(0), "objects");
+		Assert.Equal(new[] { "P", "c1", "c2", "Middle", "LongNamedRoot" }, expanded.Select(o => o.name));
+		Run(1);
+		Assert.All(listed, o => Assert.True(o.activeSelf));
+	}
+
 	static string Output(Action run) {
 		StringWriter output = new StringWriter();
 		TextWriter console = Console.Out;
