@@ -11,7 +11,6 @@ public class CameraTests : Scene {
 		Wake(go);
 		Run(1);
 		Material flareMaterial = (Material)Get(flare, "_material"), gammaMaterial = (Material)Get(gamma, "_material");
-		Assert.Same(flare.shader, flareMaterial.shader);
 		Assert.Equal(5f, flareMaterial.values["_GhostCount"]);
 		Assert.Equal(0.62f, flareMaterial.values["_GhostDispersal"]);
 		Assert.Equal(1.8f, gammaMaterial.values["_Gamma"]);

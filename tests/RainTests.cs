@@ -19,11 +19,12 @@ public class RainTests : Scene {
 		Assert.Equal(textures[0].pixels, textures[1].pixels);
 	}
 
-	// A floor whose top is at y 0.5, a splash prefab with a 1.2 s clip, and a camera 10 above it looking down.
-	static T RainCamera<T>(params object[] fields) where T : Component {
+	// A floor whose top is at y 0.5, a splash prefab with a 1.2 s clip (playing, if asked), and a camera 10 above it looking down.
+	static T RainCamera<T>(bool splashPlaying, params object[] fields) where T : Component {
 		Wake(Make("Floor")).AddComponent<Collider>().transform.localScale = new Vector3(20, 1, 20);
 		GameObject splash = Wake(Make("Splash"));
 		splash.AddComponent<Animation>().clip = Host.Set(new AnimationClip(), "_length", 1.2f);
+		if (splashPlaying) splash.animation.Play();
 		GameObject go = Make("RainCamera", new Vector3(0, 10, 0));
 		go.transform.rotation = Quaternion.Euler(90, 0, 0);
 		go.AddComponent<Camera>().orthographicSize = 2;
@@ -34,7 +35,7 @@ public class RainTests : Scene {
 
 	[Fact]
 	public void RainHeightmapShaderPlaysSplashesRoundRobinOnTheGround() {
-		RainHeightmapShader rain = RainCamera<RainHeightmapShader>();
+		RainHeightmapShader rain = RainCamera<RainHeightmapShader>(false);
 		Assert.Equal(64, ((Vector3[])Get(rain, "rayPool")).Length);
 		Assert.NotNull(rain.camera.targetTexture);
 		GameObject[] splashes = (GameObject[])Get(rain, "splashes");
@@ -50,7 +51,7 @@ public class RainTests : Scene {
 	[Fact]
 	public void ForcedDepthRainShowsItsSplashesOnlyWhileEnabled() {
 		Shader depth = new Shader();
-		RainHeightmapShaderForceCustomDepth rain = RainCamera<RainHeightmapShaderForceCustomDepth>("shader", depth, "replacementTag", "RenderType");
+		RainHeightmapShaderForceCustomDepth rain = RainCamera<RainHeightmapShaderForceCustomDepth>(true, "shader", depth, "replacementTag", "RenderType");
 		Assert.Same(depth, rain.camera.replacementShader);
 		Assert.Equal(CameraClearFlags.SolidColor, rain.camera.clearFlags);
 		GameObject[] splashes = (GameObject[])Get(rain, "splashes");

@@ -97,7 +97,6 @@ namespace UnityEngine {
 			return gameObject.GetComponentsInChildren<T>(includeInactive);
 		}
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 	}
