@@ -61,7 +61,7 @@ class Combine : GeneratorBase {
 		for(int i = 0; i < meshVertexCount; i ++){
 			vertices[vexterOffset + i] = localToWorldMatrix.MultiplyPoint(vertices[vexterOffset + i]);
 			normals[vexterOffset + i] = localToWorldMatrixNormal.MultiplyVector(normals[vexterOffset + i]);
-			tangents[vexterOffset + i] = localToWorldMatrix.MultiplyVector(tangents[vexterOffset + i]);
+			tangents[vexterOffset + i] = (Vector4)localToWorldMatrix.MultiplyVector(tangents[vexterOffset + i]) + new Vector4(0, 0, 0, tangents[vexterOffset + i].w);
 		}
 		
 		//move the triangles

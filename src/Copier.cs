@@ -57,7 +57,7 @@ public abstract class Copier : GeneratorBase {
 		for(int i = 0; i < meshVertexCount; i ++){
 			vertices[vexterOffset + i] = localToWorldMatrix.MultiplyPoint(vertices[vexterOffset + i]);
 			normals[vexterOffset + i] = localToWorldMatrixNormal.MultiplyVector(normals[vexterOffset + i]).normalized;
-			tangents[vexterOffset + i] = localToWorldMatrix.MultiplyVector(tangents[vexterOffset + i]).normalized;
+			tangents[vexterOffset + i] = (Vector4)localToWorldMatrix.MultiplyVector(tangents[vexterOffset + i]).normalized + new Vector4(0, 0, 0, tangents[vexterOffset + i].w);
 		}
 		
 		//move the triangles

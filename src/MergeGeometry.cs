@@ -87,14 +87,13 @@ public class MergeGeometry : GeometricWidget
 				if(meshes[m].normals != null && meshes[m].normals.Length == meshVertCount)
 				{
 					has_normals = true;
-					// The inverse matrices are applied in the order opposite to the positions, so
-					// the normal results follow from these matrices directly.
-					local_normals[vertOffset+v] = localTransform.MultiplyVector(invTransforms[m].MultiplyVector(meshes[m].normals[v]));
+					// Normals take the inverse transpose of the positions' transform.
+					local_normals[vertOffset+v] = localTransform.transpose.MultiplyVector(invTransforms[m].transpose.MultiplyVector(meshes[m].normals[v]));
 				}
 				if(meshes[m].tangents != null && meshes[m].tangents.Length == meshVertCount)
 				{
 					has_tangents = true;
-					local_tangents[vertOffset+v] = localTransform.MultiplyVector(invTransforms[m].MultiplyVector(meshes[m].tangents[v]));
+					local_tangents[vertOffset+v] = (Vector4)localInvTransform.MultiplyVector(transforms[m].MultiplyVector(meshes[m].tangents[v])) + new Vector4(0, 0, 0, meshes[m].tangents[v].w);
 				}
 				if(meshes[m].colors != null && meshes[m].colors.Length == meshVertCount)
 				{
