@@ -39,7 +39,7 @@ public class ConeGeometry : GeometricWidget
 				float cos = Mathf.Cos(t);
 				
 				verts[idx] = new Vector3(sin * rRow, cos * rRow, height * tRow);
-				uvs[idx] = new Vector2((float)col / divisions, tRow);
+				uvs[idx] = new Vector2(col / (divisions-1f), tRow);
 				
 				// The reversed branch uses the same vertex triples in opposite winding order,
 				// which flips the face direction.

@@ -35,7 +35,7 @@ public class CylinderGeometry : GeometricWidget
 				float cos = Mathf.Cos(t);
 				
 				verts[idx] = new Vector3(sin * radius, cos * radius, height * tRow);
-				uvs[idx] = new Vector2((float)col/divisions, tRow);
+				uvs[idx] = new Vector2(col/(divisions-1f), tRow);
 				
 				// Row 0 has no row below it, and the last column is skipped so that no quad wraps
 				// across the seam.
