@@ -26,6 +26,7 @@ public class GeometryTests : Scene {
 		Near(new Vector3(0, 1, 2), cylinder.vertices[6]);
 		Assert.Equal(new Vector2(0, 0.5f), cylinder.uv[6]);
 		Assert.Equal(new Vector2(0, 1), cylinder.uv[0]);
+		Assert.Equal(1, cylinder.uv[5].x);
 
 		Mesh rain = Built<RainEnvironmentMesh>("Rain", Vector3.zero, "divisions", 6, "heightDivisions", 3, "height", 10f);
 		Near(new Vector3(0, 0, -5), rain.vertices[3]);
@@ -54,11 +55,24 @@ public class GeometryTests : Scene {
 		Near(new Vector3(-1, 0, 0), merged.vertices[0]);
 		Near(new Vector3(4, 0, 0), merged.vertices[7]);
 		Assert.Equal(coneB.GetOutput().triangles.Select(i => i + 7), merged.triangles.Skip(coneA.GetOutput().triangles.Length));
+
+		// A rotated input's normals and tangents turn with it, and tangents keep their handedness.
+		GameObject turned = Make("Turned");
+		turned.transform.rotation = Quaternion.Euler(0, 0, 90);
+		ConeGeometry cone = Add<ConeGeometry>(turned, "divisions", 4);
+		Wake(turned);
+		cone.GetOutput().normals = Enumerable.Repeat(Vector3.up, 5).ToArray();
+		cone.GetOutput().tangents = Enumerable.Repeat(new Vector4(1, 0, 0, -1), 5).ToArray();
+		Mesh rotated = Built<MergeGeometry>("Rotated", Vector3.zero, "inputs", new GeometricWidget[] { cone });
+		Near(new Vector3(-1, 0, 0), rotated.normals[0]);
+		Near(new Vector3(0, 1, 0), rotated.tangents[0]);
+		Assert.Equal(-1, rotated.tangents[0].w);
 	}
 
 	[Fact]
 	public void CopiersPlaceCopiesAndReverseMirroredOnes() {
 		Mesh triangle = Triangle();
+		triangle.tangents = Enumerable.Repeat(new Vector4(1, 0, 0, -1), 3).ToArray();
 		GameObject parent = Make("Children");
 		Make("Plain", parent.transform).transform.localPosition = new Vector3(0, 0, 2);
 		Make("Mirrored", parent.transform).transform.localScale = new Vector3(-1, 1, 1);
@@ -69,6 +83,7 @@ public class GeometryTests : Scene {
 		Near(new Vector3(0, 1, 2), children.sharedMesh.vertices[1]);
 		Near(new Vector3(-1, 0, 0), children.sharedMesh.vertices[5]);
 		Near(FaceNormal(children.sharedMesh, 0), FaceNormal(children.sharedMesh, 1));
+		Assert.All(children.sharedMesh.tangents, t => Assert.Equal(-1, t.w));
 
 		GameObject source = Wake(Make("Source"));
 		source.AddComponent<MeshFilter>().sharedMesh = triangle;
@@ -158,12 +173,15 @@ public class GeometryTests : Scene {
 		Add<IronSheet>(sheet, "divisions", 2);
 		Wake(sheet);
 		GameObject plain = Wake(Make("Plain", new Vector3(3, 0, 0)));
-		plain.AddComponent<MeshFilter>().sharedMesh = Triangle();
+		Mesh triangle = Triangle();
+		triangle.tangents = Enumerable.Repeat(new Vector4(1, 0, 0, -1), 3).ToArray();
+		plain.AddComponent<MeshFilter>().sharedMesh = triangle;
 		Mesh combined = Built<Combine>("Combined", Vector3.zero, "inputs", new[] { sheet.transform, plain.transform });
 		Assert.Equal(7, combined.vertexCount);
 		Near(new Vector3(-1, 9, 0), combined.vertices[0]);
 		Near(new Vector3(3, 1, 0), combined.vertices[5]);
 		Assert.Equal(new[] { 4, 5, 6 }, combined.triangles.Skip(6));
+		Assert.All(combined.tangents.Skip(4), t => Assert.Equal(-1, t.w));
 	}
 
 	[Fact]
