@@ -13,9 +13,9 @@ public class SineRotate : MonoBehaviour
 	void Update()
 	{
 		t += Time.deltaTime * speed;
-		// Maps sin in [-1,1] onto angles in radians; with limits (0,180) the swing is -180 to 180
-		// degrees.
-		float r = Mathf.Sin(t) * (limits.y - limits.x) * Mathf.Deg2Rad + limits.x * Mathf.Deg2Rad;
+		// Maps sin in [-1,1] onto the limits; r is half that angle in radians, as the quaternion
+		// takes it.
+		float r = ((Mathf.Sin(t) + 1) * 0.5f * (limits.y - limits.x) + limits.x) * 0.5f * Mathf.Deg2Rad;
 		switch(localAxis)
 		{
 			case axis.X:

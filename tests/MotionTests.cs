@@ -16,8 +16,7 @@ public class MotionTests : Scene {
 		Run(1);
 		Near(new Vector3(Mathf.Sin(10 * Mathf.Deg2Rad), 0, Mathf.Cos(10 * Mathf.Deg2Rad)), rotate.transform.forward);
 		Run(29);
-		float r = Mathf.Sin(0.5f) * Mathf.PI;
-		Assert.True(new Quaternion(0, 0, Mathf.Sin(r), Mathf.Cos(r)) == sine.transform.localRotation);
+		Assert.True(Quaternion.Euler(0, 0, (Mathf.Sin(0.5f) + 1) * 90) == sine.transform.localRotation);
 		Run(30);
 		Near(new Vector3(1, 0, 0), blokjes.transform.forward);
 		Near(new Vector3(0, -1, 0), shoutout.transform.forward);
