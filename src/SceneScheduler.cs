@@ -46,7 +46,7 @@ public class SceneScheduler : MonoBehaviour {
 	private Trigger[] triggers = new Trigger[0];								//tells us which scene to trigger at what time and if it should be activated or disabled
 
 	/// <summary>
-	/// -1 lets a trigger at time 0 fire on the first frame whose time is above 0.
+	/// -1 lets a trigger at time 0 fire on the first frame.
 	/// </summary>
 	private float prev_time = -1;												//time stamp from last update 
 
@@ -143,9 +143,9 @@ public class SceneScheduler : MonoBehaviour {
 		int i;	//helper variable
 		for(i = 0;i < triggers.Length; i++){												//for every trigger
 			float time_trigger = triggers[i].time;											//if triggered at the boundary of two fames => add to disable or enable stack (faster later on)
-			// Fires when the trigger time lies strictly between the last and the current frame
-			// time. If time jumps backwards, triggers fire again when passed again.
-			if(time_trigger > prev_time && time_trigger < time_now){
+			// Fires when the trigger time lies after the last frame time and up to the current one.
+			// If time jumps backwards, triggers fire again when passed again.
+			if(time_trigger > prev_time && time_trigger <= time_now){
 				// Ids past the end only print a warning.
 				if(triggers[i].sceneId >= scene_lists.Length){								//boundary check
 					print("WARNING: Attempting to deactivate / activate scene that does not exist.");

@@ -72,6 +72,16 @@ public class ClockTests : Scene {
 	}
 
 	[Fact]
+	public void SchedulerFiresATriggerAtZeroWhileTheClockReadsZero() {
+		Clock();
+		PlayerPrefs.SetFloat("AnimationKlamotte_timeOffsetInSeconds", 1);
+		GameObject scene = Make("Scene");
+		Scheduler(0, new[] { scene }, Trigger(0, 0, true, false));
+		Run(3, 0.5f);
+		Assert.True(scene.activeSelf);
+	}
+
+	[Fact]
 	public void SchedulerSpreadsActivationOverFramesAndWarnsOfUnknownScenes() {
 		Clock();
 		GameObject scene = Make("Scene");
