@@ -3,10 +3,11 @@ using UnityEngine;
 public class Lava : UnityNoise
 {
 	public Material mtl;
-	public bool isInitialized;
+	[System.NonSerialized] public bool isInitialized;
 	public override void Awake()
 	{
-		// The flag makes any repeated Awake call return at once.
+		// The flag makes any repeated Awake call return at once. It is not saved, so a loaded
+		// scene builds its texture again.
 		if (isInitialized)
 		{
 			return;
