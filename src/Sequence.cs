@@ -16,10 +16,12 @@ public class Sequence : MonoBehaviour {
 	private List<AnimatedObject> shot;		//all animated objects
 
 	/// <summary>
-	/// Clears the static registry so objects from the previous level stop being driven.
+	/// Clears the static registry so objects from the previous level stop being driven. The engine
+	/// has already called OnEnable, so this Sequence registers again.
 	/// </summary>
 	void OnLevelWasLoaded(){				//force overseer to die
 		SequenceOverseer.Clear();
+		if (enabled) OnEnable();
 	}
 
 	void OnEnable(){						//handshake with overseer
