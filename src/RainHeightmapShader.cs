@@ -46,8 +46,8 @@ public class RainHeightmapShader : MonoBehaviour
 				Vector3 worldPoint = (Vector3.right *pX * camera.orthographicSize + Vector3.forward * pY * camera.orthographicSize) + transform.position;
 				
 				RaycastHit hit;
-				// Rays go along the camera forward; misses are dropped, so an empty pool makes
-				// Update throw.
+				// Rays go along the camera forward; misses are dropped, and with an empty pool
+				// Update places no splash.
 				if(Physics.Raycast(worldPoint, transform.forward, out hit, camera.farClipPlane)) 
 					rayPoints.Add(hit.point);
 			}
@@ -64,7 +64,7 @@ public class RainHeightmapShader : MonoBehaviour
 		int lastInt = (int)t;
 		t += (Time.deltaTime * splashesPerSecond);
 		
-		for(int i = lastInt; i < (int)t; i++)
+		for(int i = lastInt; i < (int)t && rayPool.Length > 0; i++)
 		{
 			// The 0.99999 factor keeps the index below Length when Random.value returns 1.
 			splashes[i%splashCount].transform.position = rayPool[(int)(Random.value*0.99999f*rayPool.Length)];

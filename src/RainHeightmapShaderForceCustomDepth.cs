@@ -91,7 +91,7 @@ public class RainHeightmapShaderForceCustomDepth : MonoBehaviour
 		// second.
 		t += (Time.deltaTime * splashesPerSecond) * .25f;
 		
-		for(int i = lastInt; i < (int)t; i++)
+		for(int i = lastInt; i < (int)t && rayPool.Length > 0; i++)
 		{
 			splashes[i%splashCount].transform.position = rayPool[(int)(Random.value*0.99999f*rayPool.Length)];
 			splashes[i%splashCount].animation.Play();
