@@ -93,7 +93,8 @@ public class MergeGeometry : GeometricWidget
 				if(meshes[m].tangents != null && meshes[m].tangents.Length == meshVertCount)
 				{
 					has_tangents = true;
-					local_tangents[vertOffset+v] = (Vector4)localInvTransform.MultiplyVector(transforms[m].MultiplyVector(meshes[m].tangents[v])) + new Vector4(0, 0, 0, meshes[m].tangents[v].w);
+					Vector4 tangent = meshes[m].tangents[v];
+					local_tangents[vertOffset+v] = (Vector4)localInvTransform.MultiplyVector(transforms[m].MultiplyVector(tangent)) + new Vector4(0, 0, 0, tangent.w);
 				}
 				if(meshes[m].colors != null && meshes[m].colors.Length == meshVertCount)
 				{
