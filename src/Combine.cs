@@ -19,7 +19,7 @@ class Combine : GeneratorBase {
 		// their length.
 		var localToWorldMatrixNormal = localToWorldMatrix.inverse.transpose;
 		var meshVertexCount = mesh.vertexCount;
-		var vexterOffset = vertices.Count;
+		var vertexOffset = vertices.Count;
 		
 		//copy the data out, and fill in any gaps in the mesh data
 		vertices.AddRange(mesh.vertices);
@@ -59,9 +59,9 @@ class Combine : GeneratorBase {
 		
 		//move the vertices, normals, and tangents into comon space
 		for(int i = 0; i < meshVertexCount; i ++){
-			vertices[vexterOffset + i] = localToWorldMatrix.MultiplyPoint(vertices[vexterOffset + i]);
-			normals[vexterOffset + i] = localToWorldMatrixNormal.MultiplyVector(normals[vexterOffset + i]);
-			tangents[vexterOffset + i] = (Vector4)localToWorldMatrix.MultiplyVector(tangents[vexterOffset + i]) + new Vector4(0, 0, 0, tangents[vexterOffset + i].w);
+			vertices[vertexOffset + i] = localToWorldMatrix.MultiplyPoint(vertices[vertexOffset + i]);
+			normals[vertexOffset + i] = localToWorldMatrixNormal.MultiplyVector(normals[vertexOffset + i]);
+			tangents[vertexOffset + i] = (Vector4)localToWorldMatrix.MultiplyVector(tangents[vertexOffset + i]) + new Vector4(0, 0, 0, tangents[vertexOffset + i].w);
 		}
 		
 		//move the triangles
@@ -71,9 +71,9 @@ class Combine : GeneratorBase {
 
 		Int32 tempNormal;
 		for(int i = 0; i < triangleCount; i += 3){
-			triangles[triangleOffset + i] += vexterOffset;
-			triangles[triangleOffset + i + 1] += vexterOffset;
-			triangles[triangleOffset + i + 2] += vexterOffset;
+			triangles[triangleOffset + i] += vertexOffset;
+			triangles[triangleOffset + i + 1] += vertexOffset;
+			triangles[triangleOffset + i + 2] += vertexOffset;
 
 			if(reverseNormals){
 				tempNormal = triangles[triangleOffset + i + 1];
@@ -98,9 +98,9 @@ class Combine : GeneratorBase {
 				// world coordinates.
 				inputTransforms.Add(inputs[i].localToWorldMatrix);
 			}else{
-				var meshFiler = inputs[i].GetComponent<MeshFilter>();
-				if(meshFiler != null){
-					inputMeshes.Add(meshFiler.sharedMesh);
+				var meshFilter = inputs[i].GetComponent<MeshFilter>();
+				if(meshFilter != null){
+					inputMeshes.Add(meshFilter.sharedMesh);
 					inputTransforms.Add(inputs[i].localToWorldMatrix);
 				}
 			}

@@ -13,7 +13,7 @@ public abstract class Copier : GeneratorBase {
 		// The inverse transpose keeps normals perpendicular to surfaces under non-uniform scale.
 		var localToWorldMatrixNormal = localToWorldMatrix.inverse.transpose;
 		var meshVertexCount = mesh.vertexCount;
-		var vexterOffset = vertices.Count;
+		var vertexOffset = vertices.Count;
 		
 		//copy the data out, and fill in any gaps in the mesh data
 		vertices.AddRange(mesh.vertices);
@@ -55,9 +55,9 @@ public abstract class Copier : GeneratorBase {
 		
 		//move the vertices, normals, and tangents into comon space
 		for(int i = 0; i < meshVertexCount; i ++){
-			vertices[vexterOffset + i] = localToWorldMatrix.MultiplyPoint(vertices[vexterOffset + i]);
-			normals[vexterOffset + i] = localToWorldMatrixNormal.MultiplyVector(normals[vexterOffset + i]).normalized;
-			tangents[vexterOffset + i] = (Vector4)localToWorldMatrix.MultiplyVector(tangents[vexterOffset + i]).normalized + new Vector4(0, 0, 0, tangents[vexterOffset + i].w);
+			vertices[vertexOffset + i] = localToWorldMatrix.MultiplyPoint(vertices[vertexOffset + i]);
+			normals[vertexOffset + i] = localToWorldMatrixNormal.MultiplyVector(normals[vertexOffset + i]).normalized;
+			tangents[vertexOffset + i] = (Vector4)localToWorldMatrix.MultiplyVector(tangents[vertexOffset + i]).normalized + new Vector4(0, 0, 0, tangents[vertexOffset + i].w);
 		}
 		
 		//move the triangles
@@ -69,9 +69,9 @@ public abstract class Copier : GeneratorBase {
 		for(int i = 0; i < triangleCount; i += 3){
 			// Indices are shifted past earlier copies. For example, in a second copy of a
 			// 24-vertex mesh, index 0 becomes 24.
-			triangles[triangleOffset + i] += vexterOffset;
-			triangles[triangleOffset + i + 1] += vexterOffset;
-			triangles[triangleOffset + i + 2] += vexterOffset;
+			triangles[triangleOffset + i] += vertexOffset;
+			triangles[triangleOffset + i + 1] += vertexOffset;
+			triangles[triangleOffset + i + 2] += vertexOffset;
 
 			// Swapping two indices reverses the winding, which keeps faces outward on a mirrored
 			// copy.

@@ -63,9 +63,9 @@ public abstract class GeneratorBase : MonoBehaviour {
 		colors.Clear();
 		triangles.Clear();
 		
-		var meshFiler = GetComponent<MeshFilter>();
-		if(meshFiler != null)
-			meshFiler.sharedMesh = _output;
+		var meshFilter = GetComponent<MeshFilter>();
+		if(meshFilter != null)
+			meshFilter.sharedMesh = _output;
 	}
 
 	protected abstract void Generate();
