@@ -8,6 +8,6 @@ public class Blokjes_rotatie : MonoBehaviour
 	{
 		// Values are degrees per second about local axes, so turn speed doesn't depend on frame
 		// rate.
-		base.transform.Rotate(RotationX * Time.deltaTime, RotationY * Time.deltaTime, RotationZ * Time.deltaTime);
+		transform.Rotate(RotationX * Time.deltaTime, RotationY * Time.deltaTime, RotationZ * Time.deltaTime);
 	}
 }

@@ -9,10 +9,10 @@ public class GrabTarget : MonoBehaviour
 	public static List<Transform> availableTargets = new List<Transform>();
 	private void OnEnable()
 	{
-		availableTargets.Add(base.transform);
+		availableTargets.Add(transform);
 	}
 	private void OnDisable()
 	{
-		availableTargets.Remove(base.transform);
+		availableTargets.Remove(transform);
 	}
 }

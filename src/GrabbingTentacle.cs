@@ -26,7 +26,7 @@ public class GrabbingTentacle : LavaTentacle
 		{
 			float y = _y;
 			_y = Mathf.Min(_y + Time.deltaTime * 2f, 0f);
-			base.transform.position += Vector3.up * (_y - y);
+			transform.position += Vector3.up * (_y - y);
 		}
 		Color color = Aim();
 		// Keeps recolouring until both the aim colour and the current colour are black.
@@ -38,7 +38,7 @@ public class GrabbingTentacle : LavaTentacle
 	}
 	private Color Aim()
 	{
-		Vector3 vector = base.transform.position + offset;
+		Vector3 vector = transform.position + offset;
 		int num = -1;
 		float num2 = 1f;
 		float num3 = 0f;

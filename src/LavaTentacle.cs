@@ -31,12 +31,12 @@ public class LavaTentacle : MonoBehaviour
 		luminance = Color.Lerp(luminance, lumi, Mathf.Clamp01(Time.deltaTime * bendSpeed));
 		MeshFilter[] componentsInChildren = GetComponentsInChildren<MeshFilter>();
 		int num = componentsInChildren.Length;
-		float num2 = pulse % 1f * (float)num;
+		float num2 = pulse % 1f * num;
 		for (int i = 0; i < num; i++)
 		{
 			// Brightness is 1 at the pulse centre and 0 at pulseSpread away. With 10 segments,
 			// pulse 0.3 lights segment 3 fully. pulseSpread must not be zero.
-			float num3 = (pulseSpread - Mathf.Abs(num2 - (float)i)) / pulseSpread;
+			float num3 = (pulseSpread - Mathf.Abs(num2 - i)) / pulseSpread;
 			int vertexCount = componentsInChildren[i].sharedMesh.vertexCount;
 			List<Color> list = new List<Color>();
 			for (int j = 0; j < vertexCount; j++)

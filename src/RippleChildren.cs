@@ -18,10 +18,10 @@ public class RippleChildren : MonoBehaviour {
     /// are never moved.
     /// </summary>
     private void Awake() {
-        children = new Transform[base.transform.childCount];
-        original = new Vector3[base.transform.childCount];
-        for (int j = 0; j < base.transform.childCount; j++) {
-            children[j] = base.transform.GetChild(j);
+        children = new Transform[transform.childCount];
+        original = new Vector3[transform.childCount];
+        for (int j = 0; j < transform.childCount; j++) {
+            children[j] = transform.GetChild(j);
             original[j] = children[j].localPosition;
             float x = original[j].x;
             // The extents start at zero, so the x span always includes the parent origin.

@@ -36,6 +36,6 @@ public class Rotate : MonoBehaviour
 
 	private void Update()
 	{
-		base.transform.localRotation *= rotation;
+		transform.localRotation *= rotation;
 	}
 }

@@ -39,8 +39,8 @@ public class Scene03Manager : MonoBehaviour
 				// Placed GrabbingTentacle.y below the hit and left inactive, so it rises once
 				// enabled.
 				tentacles[i] = (GameObject)Object.Instantiate(prefab, hitInfo.point + Vector3.up * GrabbingTentacle.y, Quaternion.identity);
-				tentacles[i].transform.parent = base.transform.parent;
-				tentacles[i].SetActive(value: false);
+				tentacles[i].transform.parent = transform.parent;
+				tentacles[i].SetActive(false);
 			}
 			else
 			{
@@ -53,15 +53,15 @@ public class Scene03Manager : MonoBehaviour
 	}
 	private void Update()
 	{
-		if ((double)state == 3.0)
+		if (state == 3f)
 		{
 			Object.Destroy(this);
 		}
-		if ((double)state == 2.0)
+		if (state == 2f)
 		{
 			DestroyTentacles();
 		}
-		if ((double)state == 1.0)
+		if (state == 1f)
 		{
 			EnableTentacles();
 		}
@@ -76,7 +76,7 @@ public class Scene03Manager : MonoBehaviour
 		{
 			if (tentacles[i] != null)
 			{
-				tentacles[i].SetActive(value: true);
+				tentacles[i].SetActive(true);
 			}
 		}
 	}
@@ -92,7 +92,7 @@ public class Scene03Manager : MonoBehaviour
 			}
 		}
 		// Once all tentacles are gone, state 3 removes this component on the next frame.
-		if ((float)tentacleCount <= disableoffset)
+		if (tentacleCount <= disableoffset)
 		{
 			state = 3f;
 		}

@@ -6,6 +6,6 @@ public class SeaNoise : UnityNoise {
         base.Awake();
         // Writes to the shared material, so every renderer using it shows the target texture. This
         // also runs in the editor.
-        base.renderer.sharedMaterial.mainTexture = target;
+        renderer.sharedMaterial.mainTexture = target;
     }
 }

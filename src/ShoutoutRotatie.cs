@@ -13,15 +13,15 @@ public class ShoutoutRotatie : MonoBehaviour {
     /// scale is not reset here, so re-enabling keeps the size it had already reached.
     /// </summary>
     private void OnEnable() {
-        base.transform.localScale = new Vector3(scale, scale, scale);
+        transform.localScale = new Vector3(scale, scale, scale);
     }
 
     private void Update() {
         if (scale < 0.5f) {
-            base.transform.localScale = new Vector3(scale, scale, scale);
+            transform.localScale = new Vector3(scale, scale, scale);
             // The step is per frame, not per second. Growing from 0 to 0.5 takes 125 frames.
-            scale += 0.0040000002f;
+            scale += 0.004f;
         }
-        base.transform.Rotate(RotationX * Time.deltaTime, RotationY * Time.deltaTime, RotationZ * Time.deltaTime);
+        transform.Rotate(RotationX * Time.deltaTime, RotationY * Time.deltaTime, RotationZ * Time.deltaTime);
     }
 }

@@ -20,8 +20,8 @@ public class TrianglePlane : MonoBehaviour {
             return;
         }
         // When rows equals cols, this height makes the triangles equilateral.
-        float rowHeight = Mathf.Sqrt(0.75f) / (float)rows;
-        float colWidth = 1f / (float)cols;
+        float rowHeight = Mathf.Sqrt(0.75f) / rows;
+        float colWidth = 1f / cols;
         List<Vector3> vertices = new List<Vector3>();
         List<Vector4> tangents = new List<Vector4>();
         List<int> triangles = new List<int>();
@@ -40,10 +40,10 @@ public class TrianglePlane : MonoBehaviour {
                 triangles.Add(vertices.Count);
             }
             triangles.Add(vertices.Count + 2);
-            float z = (float)(row + row % 2) * rowHeight;
-            Vector3 a = new Vector3((float)col * colWidth, 0f, z);
-            Vector3 b = new Vector3(((float)col + 0.5f) * colWidth, 0f, (float)(row + 1 - row % 2) * rowHeight);
-            Vector3 c = new Vector3(((float)col + 1f) * colWidth, 0f, z);
+            float z = (row + row % 2) * rowHeight;
+            Vector3 a = new Vector3(col * colWidth, 0f, z);
+            Vector3 b = new Vector3((col + 0.5f) * colWidth, 0f, (row + 1 - row % 2) * rowHeight);
+            Vector3 c = new Vector3((col + 1f) * colWidth, 0f, z);
             // The height is 0 at (0.5, 0.5) and falls below it elsewhere, giving a shallow bowl
             // scaled by yScale.
             a.y += (Mathf.Cos(a.x - 0.5f) + Mathf.Cos(a.z - 0.5f) - 2f) * yScale;
@@ -66,10 +66,10 @@ public class TrianglePlane : MonoBehaviour {
                 triangles.Add(vertices.Count);
             }
             triangles.Add(vertices.Count + 2);
-            z = (float)(row + 1 - row % 2) * rowHeight;
-            a = new Vector3(((float)col + 1.5f) * colWidth, 0f, z);
-            b = new Vector3(((float)col + 1f) * colWidth, 0f, (float)(row + row % 2) * rowHeight);
-            c = new Vector3(((float)col + 0.5f) * colWidth, 0f, z);
+            z = (row + 1 - row % 2) * rowHeight;
+            a = new Vector3((col + 1.5f) * colWidth, 0f, z);
+            b = new Vector3((col + 1f) * colWidth, 0f, (row + row % 2) * rowHeight);
+            c = new Vector3((col + 0.5f) * colWidth, 0f, z);
             a.y += (Mathf.Cos(a.x - 0.5f) + Mathf.Cos(a.z - 0.5f) - 2f) * yScale;
             b.y += (Mathf.Cos(b.x - 0.5f) + Mathf.Cos(b.z - 0.5f) - 2f) * yScale;
             c.y += (Mathf.Cos(c.x - 0.5f) + Mathf.Cos(c.z - 0.5f) - 2f) * yScale;

@@ -101,13 +101,13 @@ public class Visualizer : MonoBehaviour
 			for (int j = 0; j < FOLLOWERS; j++)
 			{
 				int num = (i * FOLLOWERS + j) * 8;
-				float num2 = (float)j / ((float)FOLLOWERS - 1f);
+				float num2 = j / (FOLLOWERS - 1f);
 				for (int k = 0; k < 8; k++)
 				{
 					// Cube size goes from sizeRange.x on the head (j 0) to sizeRange.y on the last
 					// follower.
 					array4[num + k] = array[k] * ((sizeRange.y - sizeRange.x) * num2 + sizeRange.x);
-					array5[num + k] = gradient.Evaluate((float)j / ((float)FOLLOWERS - 1f));
+					array5[num + k] = gradient.Evaluate(j / (FOLLOWERS - 1f));
 				}
 				for (int l = 0; l < 36; l++)
 				{
@@ -147,7 +147,7 @@ public class Visualizer : MonoBehaviour
 		}
 		else
 		{
-			float t = stateBlender - (float)num;
+			float t = stateBlender - num;
 			states[num].GetPoints(ref tmp0);
 			states[num + 1].GetPoints(ref tmp1);
 			for (int i = 0; i < LavaParticleBase.POINTCOUNT; i++)

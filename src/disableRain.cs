@@ -4,7 +4,7 @@ public class disableRain : MonoBehaviour {
 	void Update () {
 		// Turns this object off once the measure passes 59.
 		if (RealTime.measure>59.0) {
-			(this.gameObject).SetActive(false);
+			gameObject.SetActive(false);
 			Destroy (this);
 		}
 	}

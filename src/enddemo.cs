@@ -11,7 +11,7 @@ public class enddemo : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// Quits when the measure passes 162 or when Escape is pressed.
-		if (RealTime.measure> (float)(162.00) || Input.GetKeyDown(KeyCode.Escape))
+		if (RealTime.measure> 162f || Input.GetKeyDown(KeyCode.Escape))
 		{
 			Application.Quit();
 		}

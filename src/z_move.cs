@@ -5,6 +5,6 @@ public class z_move : MonoBehaviour {
 
     private void Update() {
         // Moves along local -z at SpeedZ units per second.
-        base.gameObject.transform.Translate(0f, 0f, (0f - SpeedZ) * Time.deltaTime);
+        gameObject.transform.Translate(0f, 0f, -SpeedZ * Time.deltaTime);
     }
 }
