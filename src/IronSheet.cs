@@ -19,12 +19,12 @@ internal class IronSheet : GeneratorBase
 	{
 		for (int i = 0; i < divisions; i++)
 		{
-			float num = (float)i / (float)(divisions - 1);
-			float z = Mathf.Sin(num * 3.14159274f * 2f * waveCount) * amplitude;
-			vertices.Add(new Vector3(num * 2f - 1f, -1f, z));
-			vertices.Add(new Vector3(num * 2f - 1f, 1f, z));
-			uv.Add(new Vector2(num, 0f));
-			uv.Add(new Vector2(num, 1f));
+			float t = (float)i / (divisions - 1);
+			float z = Mathf.Sin(t * Mathf.PI * 2f * waveCount) * amplitude;
+			vertices.Add(new Vector3(t * 2f - 1f, -1f, z));
+			vertices.Add(new Vector3(t * 2f - 1f, 1f, z));
+			uv.Add(new Vector2(t, 0f));
+			uv.Add(new Vector2(t, 1f));
 			colors.Add(startColor);
 			colors.Add(endColor);
 			if (i > 0)

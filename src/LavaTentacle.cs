@@ -29,21 +29,21 @@ public class LavaTentacle : MonoBehaviour
 	protected void Colorize(Color lumi)
 	{
 		luminance = Color.Lerp(luminance, lumi, Mathf.Clamp01(Time.deltaTime * bendSpeed));
-		MeshFilter[] componentsInChildren = GetComponentsInChildren<MeshFilter>();
-		int num = componentsInChildren.Length;
-		float num2 = pulse % 1f * num;
-		for (int i = 0; i < num; i++)
+		MeshFilter[] segments = GetComponentsInChildren<MeshFilter>();
+		int segmentCount = segments.Length;
+		float pulseCenter = pulse % 1f * segmentCount;
+		for (int i = 0; i < segmentCount; i++)
 		{
 			// Brightness is 1 at the pulse centre and 0 at pulseSpread away. With 10 segments,
 			// pulse 0.3 lights segment 3 fully. pulseSpread must not be zero.
-			float num3 = (pulseSpread - Mathf.Abs(num2 - i)) / pulseSpread;
-			int vertexCount = componentsInChildren[i].sharedMesh.vertexCount;
-			List<Color> list = new List<Color>();
+			float brightness = (pulseSpread - Mathf.Abs(pulseCenter - i)) / pulseSpread;
+			int vertexCount = segments[i].sharedMesh.vertexCount;
+			List<Color> colors = new List<Color>();
 			for (int j = 0; j < vertexCount; j++)
 			{
-				list.Add(luminance * num3);
+				colors.Add(luminance * brightness);
 			}
-			componentsInChildren[i].sharedMesh.colors = list.ToArray();
+			segments[i].sharedMesh.colors = colors.ToArray();
 		}
 	}
 }

@@ -24,17 +24,17 @@ public class Scene03Manager : MonoBehaviour
 	{
 		tentacles = new GameObject[tentacleCount];
 		Bounds bounds = collider.bounds;
-		Vector3 vector = new Vector3(bounds.min.x, bounds.max.y, bounds.min.z);
-		Vector2 vector2 = new Vector2(bounds.extents.x * 2f, bounds.extents.z * 2f);
+		Vector3 corner = new Vector3(bounds.min.x, bounds.max.y, bounds.min.z);
+		Vector2 size = new Vector2(bounds.extents.x * 2f, bounds.extents.z * 2f);
 		// A fixed seed repeats the same layout every run.
 		Random.seed = seed;
 		for (int i = 0; i < tentacleCount; i++)
 		{
 			// The product of two centred randoms keeps picks within 0.25–0.75, bunched toward the
 			// middle.
-			float num = (Random.value - 0.5f) * (Random.value - 0.5f) + 0.5f;
-			float num2 = (Random.value - 0.5f) * (Random.value - 0.5f) + 0.5f;
-			if (collider.Raycast(new Ray(new Vector3(num * vector2.x, 0f, num2 * vector2.y) + vector, -Vector3.up), out var hitInfo, bounds.extents.y * 2f))
+			float u = (Random.value - 0.5f) * (Random.value - 0.5f) + 0.5f;
+			float v = (Random.value - 0.5f) * (Random.value - 0.5f) + 0.5f;
+			if (collider.Raycast(new Ray(new Vector3(u * size.x, 0f, v * size.y) + corner, -Vector3.up), out var hitInfo, bounds.extents.y * 2f))
 			{
 				// Placed GrabbingTentacle.y below the hit and left inactive, so it rises once
 				// enabled.
@@ -70,9 +70,9 @@ public class Scene03Manager : MonoBehaviour
 	{
 		// Each index between the old and new offset is handled once, so enablespeed 10 turns on 10
 		// tentacles per second.
-		float num = enableoffset;
+		float prevOffset = enableoffset;
 		enableoffset += Time.deltaTime * enablespeed;
-		for (int i = (int)num; i < Mathf.Min(tentacleCount, (int)enableoffset); i++)
+		for (int i = (int)prevOffset; i < Mathf.Min(tentacleCount, (int)enableoffset); i++)
 		{
 			if (tentacles[i] != null)
 			{
@@ -82,9 +82,9 @@ public class Scene03Manager : MonoBehaviour
 	}
 	private void DestroyTentacles()
 	{
-		float num = disableoffset;
+		float prevOffset = disableoffset;
 		disableoffset += Time.deltaTime * disablespeed;
-		for (int i = (int)num; i < Mathf.Min(tentacleCount, (int)disableoffset); i++)
+		for (int i = (int)prevOffset; i < Mathf.Min(tentacleCount, (int)disableoffset); i++)
 		{
 			if (tentacles[i] != null)
 			{
