@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 [ExecuteInEditMode]
 public class Spiral : LavaParticleBase
@@ -16,20 +15,20 @@ public class Spiral : LavaParticleBase
 	private void Awake()
 	{
 		_radiusCache = radius;
-		points = new Vector3[LavaParticleBase.POINTCOUNT];
-		for (int i = 0; i < LavaParticleBase.POINTCOUNT; i++)
+		points = new Vector3[POINTCOUNT];
+		for (int i = 0; i < POINTCOUNT; i++)
 		{
-			float num = (float)i / (float)LavaParticleBase.POINTCOUNT;
-			float f = (float)Math.PI * 2f * num * revolutions;
-			float num2 = Mathf.Cos(f);
-			float num3 = Mathf.Sin(f);
-			float f2 = 0.2513274f * num;
-			float num4 = Mathf.Cos(f2);
-			float num5 = Mathf.Sin(f2);
-			float num6 = (0f - num) * 32f;
-			float num7 = num3 * radius;
-			float num8 = num2 * radius;
-			points[i] = new Vector3(num6, num7, num8 * num4 + num6 * (0f - num5));
+			float t = (float)i / POINTCOUNT;
+			float angle = Mathf.PI * 2f * t * revolutions;
+			float cos = Mathf.Cos(angle);
+			float sin = Mathf.Sin(angle);
+			float tilt = 0.2513274f * t;
+			float tiltCos = Mathf.Cos(tilt);
+			float tiltSin = Mathf.Sin(tilt);
+			float x = -t * 32f;
+			float y = sin * radius;
+			float z = cos * radius;
+			points[i] = new Vector3(x, y, z * tiltCos + x * -tiltSin);
 		}
 	}
 	private void Update()
@@ -42,15 +41,15 @@ public class Spiral : LavaParticleBase
 	}
 	public override void GetPoints(ref Vector3[] outPoints)
 	{
-		if (points == null || points.Length < LavaParticleBase.POINTCOUNT)
+		if (points == null || points.Length < POINTCOUNT)
 		{
 			Awake();
 		}
-		for (int i = 0; i < LavaParticleBase.POINTCOUNT; i++)
+		for (int i = 0; i < POINTCOUNT; i++)
 		{
 			// points[i] becomes a Vector4 with w 0, so the matrix only rotates and scales, and the
 			// position is added separately. outPoints needs POINTCOUNT slots.
-			outPoints[i] = base.transform.position + (Vector3)(base.transform.localToWorldMatrix * points[i]);
+			outPoints[i] = transform.position + (Vector3)(transform.localToWorldMatrix * points[i]);
 		}
 	}
 }

@@ -12,7 +12,7 @@ public class Visualizer : MonoBehaviour
 	private Vector3[] currentPoints;
 	private Vector3[] tmp0;
 	private Vector3[] tmp1;
-	private bool initialized;
+	private bool followersPlaced;
 	private bool isInitialized;
 	/// <summary>
 	/// Builds FOLLOWERS cubes per point, each with 8 vertices and 36 indices. 42 points × 5
@@ -34,12 +34,12 @@ public class Visualizer : MonoBehaviour
 		{
 			mesh.Clear();
 		}
-		MeshFilter component = GetComponent<MeshFilter>();
-		if (component != null)
+		MeshFilter filter = GetComponent<MeshFilter>();
+		if (filter != null)
 		{
-			component.sharedMesh = mesh;
+			filter.sharedMesh = mesh;
 		}
-		Vector3[] array = new Vector3[8]
+		Vector3[] corners = new Vector3[8]
 		{
 			new Vector3(-1f, -1f, -1f),
 			new Vector3(1f, -1f, -1f),
@@ -50,7 +50,7 @@ public class Visualizer : MonoBehaviour
 			new Vector3(1f, 1f, 1f),
 			new Vector3(-1f, 1f, 1f)
 		};
-		int[] array2 = new int[36]
+		int[] cubeIndices = new int[36]
 		{
 			0,
 			2,
@@ -92,37 +92,37 @@ public class Visualizer : MonoBehaviour
 		currentPoints = new Vector3[LavaParticleBase.POINTCOUNT];
 		tmp0 = new Vector3[LavaParticleBase.POINTCOUNT];
 		tmp1 = new Vector3[LavaParticleBase.POINTCOUNT];
-		Vector3[] array3 = new Vector3[FOLLOWERS * 8 * LavaParticleBase.POINTCOUNT];
-		Vector3[] array4 = new Vector3[FOLLOWERS * 8 * LavaParticleBase.POINTCOUNT];
-		Color[] array5 = new Color[FOLLOWERS * 8 * LavaParticleBase.POINTCOUNT];
-		int[] array6 = new int[FOLLOWERS * 36 * LavaParticleBase.POINTCOUNT];
+		Vector3[] vertices = new Vector3[FOLLOWERS * 8 * LavaParticleBase.POINTCOUNT];
+		Vector3[] offsets = new Vector3[FOLLOWERS * 8 * LavaParticleBase.POINTCOUNT];
+		Color[] colors = new Color[FOLLOWERS * 8 * LavaParticleBase.POINTCOUNT];
+		int[] triangles = new int[FOLLOWERS * 36 * LavaParticleBase.POINTCOUNT];
 		for (int i = 0; i < LavaParticleBase.POINTCOUNT; i++)
 		{
 			for (int j = 0; j < FOLLOWERS; j++)
 			{
-				int num = (i * FOLLOWERS + j) * 8;
-				float num2 = j / (FOLLOWERS - 1f);
+				int vertexBase = (i * FOLLOWERS + j) * 8;
+				float fraction = j / (FOLLOWERS - 1f);
 				for (int k = 0; k < 8; k++)
 				{
 					// Cube size goes from sizeRange.x on the head (j 0) to sizeRange.y on the last
 					// follower.
-					array4[num + k] = array[k] * ((sizeRange.y - sizeRange.x) * num2 + sizeRange.x);
-					array5[num + k] = gradient.Evaluate(j / (FOLLOWERS - 1f));
+					offsets[vertexBase + k] = corners[k] * ((sizeRange.y - sizeRange.x) * fraction + sizeRange.x);
+					colors[vertexBase + k] = gradient.Evaluate(fraction);
 				}
 				for (int l = 0; l < 36; l++)
 				{
-					array6[(i * FOLLOWERS + j) * 36 + l] = array2[l] + num;
+					triangles[(i * FOLLOWERS + j) * 36 + l] = cubeIndices[l] + vertexBase;
 				}
 			}
 		}
 		// Vertices go in before triangles so every index refers to an existing vertex. All
 		// vertices start at zero, and the normals carry each corner's scaled offset rather than a
 		// direction.
-		mesh.vertices = array3;
-		mesh.colors = array5;
-		mesh.triangles = array6;
+		mesh.vertices = vertices;
+		mesh.colors = colors;
+		mesh.triangles = triangles;
 		mesh.RecalculateBounds();
-		mesh.normals = array4;
+		mesh.normals = offsets;
 	}
 	private void Update()
 	{
@@ -136,20 +136,20 @@ public class Visualizer : MonoBehaviour
 		}
 		// The integer part picks a pair of states and the fraction blends them. 1.25 gives 75% of
 		// states[1] and 25% of states[2]. Values at or past the last index hold the last state.
-		int num = (int)stateBlender;
-		if (num >= states.Length - 1)
+		int state = (int)stateBlender;
+		if (state >= states.Length - 1)
 		{
 			states[states.Length - 1].GetPoints(ref currentPoints);
 		}
-		else if (num < 0)
+		else if (state < 0)
 		{
 			states[0].GetPoints(ref currentPoints);
 		}
 		else
 		{
-			float t = stateBlender - num;
-			states[num].GetPoints(ref tmp0);
-			states[num + 1].GetPoints(ref tmp1);
+			float t = stateBlender - state;
+			states[state].GetPoints(ref tmp0);
+			states[state + 1].GetPoints(ref tmp1);
 			for (int i = 0; i < LavaParticleBase.POINTCOUNT; i++)
 			{
 				currentPoints[i] = Vector3.Lerp(tmp0[i], tmp1[i], t);
@@ -158,29 +158,29 @@ public class Visualizer : MonoBehaviour
 		Vector3[] vertices = mesh.vertices;
 		// Followers are walked from last to first, so each one eases toward where the one ahead
 		// was last frame. The head snaps to the current point.
-		for (int num2 = LavaParticleBase.POINTCOUNT - 1; num2 >= 0; num2--)
+		for (int point = LavaParticleBase.POINTCOUNT - 1; point >= 0; point--)
 		{
-			for (int num3 = FOLLOWERS - 1; num3 >= 0; num3--)
+			for (int follower = FOLLOWERS - 1; follower >= 0; follower--)
 			{
-				for (int num4 = 7; num4 >= 0; num4--)
+				for (int corner = 7; corner >= 0; corner--)
 				{
-					int num5 = (num2 * FOLLOWERS + num3) * 8 + num4;
-					if (num3 == 0)
+					int vertex = (point * FOLLOWERS + follower) * 8 + corner;
+					if (follower == 0)
 					{
-						vertices[num5] = currentPoints[num2];
+						vertices[vertex] = currentPoints[point];
 					}
-					else if (!initialized)
+					else if (!followersPlaced)
 					{
-						vertices[num5] = currentPoints[num2];
+						vertices[vertex] = currentPoints[point];
 					}
 					else
 					{
-						vertices[num5] = Vector3.Lerp(vertices[num5], vertices[num5 - 8], Time.deltaTime * smoothSpeed);
+						vertices[vertex] = Vector3.Lerp(vertices[vertex], vertices[vertex - 8], Time.deltaTime * smoothSpeed);
 					}
 				}
 			}
 		}
-		initialized = true;
+		followersPlaced = true;
 		mesh.vertices = vertices;
 		mesh.RecalculateBounds();
 	}
