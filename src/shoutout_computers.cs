@@ -27,9 +27,8 @@ public class shoutout_computers : MonoBehaviour {
 		}
 		transform.LookAt (mainCamera);
 		gameObject.transform.Rotate (0,0,rotationZ*Time.deltaTime);
-		var temp = gameObject.transform.position;
 
-		if (temp.z > -5) {
+		if (gameObject.transform.position.z > -5) {
 			gameObject.transform.position -= new Vector3 (0, 0, computerSpeed * Time.deltaTime);
 		}
 		else {

@@ -21,10 +21,9 @@ public class shoutout_dries : MonoBehaviour {
 		}
 		transform.LookAt (mainCamera);
 		gameObject.transform.Rotate (0,0,rotationZ*Time.deltaTime);
-		var temp = gameObject.transform.position;
 		
 		// Moves towards the camera until past z -5, then is destroyed.
-		if (temp.z > -5) {
+		if (gameObject.transform.position.z > -5) {
 			gameObject.transform.position -= new Vector3 (0, 0, computerSpeed * Time.deltaTime);
 		}
 		else {
