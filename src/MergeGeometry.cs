@@ -66,6 +66,8 @@ public class MergeGeometry : GeometricWidget
 		{
 			Vector3[] meshVerts = meshes[m].vertices;
 			int meshVertCount = meshVerts.Length;
+			// Normals take the inverse transpose of the positions' transform.
+			Matrix4x4 normalTransform = localTransform.transpose * invTransforms[m].transpose;
 			for(int v = 0; v < meshVertCount; v++)
 			{
 				// Moves each point from the input's local space to world space, then into this
@@ -87,8 +89,7 @@ public class MergeGeometry : GeometricWidget
 				if(meshes[m].normals != null && meshes[m].normals.Length == meshVertCount)
 				{
 					has_normals = true;
-					// Normals take the inverse transpose of the positions' transform.
-					local_normals[vertOffset+v] = localTransform.transpose.MultiplyVector(invTransforms[m].transpose.MultiplyVector(meshes[m].normals[v]));
+					local_normals[vertOffset+v] = normalTransform.MultiplyVector(meshes[m].normals[v]);
 				}
 				if(meshes[m].tangents != null && meshes[m].tangents.Length == meshVertCount)
 				{
